@@ -13,6 +13,7 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
     using UnifiedLuminaireDataTools.Abstract.Spectrum;
     using UnifiedLuminaireDataTools.Extensions;
     using UnifiedLuminaireDataTools.Impl.Common;
+    using UnifiedLuminaireDataTools.Impl.Spectrum;
 
     /// <summary>
     /// A filter record holds an id, a spectrum name, one spectrum, texts and pictures. Its contents

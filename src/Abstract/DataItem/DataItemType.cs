@@ -1,0 +1,7 @@
+namespace UnifiedLuminaireDataTools.Abstract.DataItem;
+
+public enum DataItemType
+{
+    None,
+    Luminaire,
+}

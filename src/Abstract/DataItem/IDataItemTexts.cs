@@ -1,0 +1,7 @@
+using UnifiedLuminaireDataTools.Abstract.Common;
+
+namespace UnifiedLuminaireDataTools.Abstract.DataItem;
+
+public interface IDataItemTexts : ITextContainerExtended<IDataItemTextContainer>
+{
+}

@@ -1,0 +1,6 @@
+namespace UnifiedLuminaireDataTools.Abstract.DataItem;
+
+public enum JointRotationOrder
+{
+    ZXY,
+}

@@ -1,0 +1,6 @@
+namespace UnifiedLuminaireDataTools.Abstract.DataItem;
+
+public enum Shape3dCodes
+{
+    None,
+}

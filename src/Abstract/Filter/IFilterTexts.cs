@@ -1,0 +1,7 @@
+using UnifiedLuminaireDataTools.Abstract.Common;
+
+namespace UnifiedLuminaireDataTools.Abstract.Filter;
+
+public interface IFilterTexts : ITextContainer<IFilterTextContainer>
+{
+}

@@ -1,0 +1,7 @@
+using UnifiedLuminaireDataTools.Abstract.Common;
+
+namespace UnifiedLuminaireDataTools.Abstract;
+
+public interface IProductTexts : ITextContainerExtended<IProductTextContainer>
+{
+}

@@ -1,0 +1,6 @@
+namespace UnifiedLuminaireDataTools.Abstract.LampData;
+
+public enum LampDesignationType
+{
+    None,
+}

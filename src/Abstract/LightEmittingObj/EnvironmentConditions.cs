@@ -1,0 +1,9 @@
+namespace UnifiedLuminaireDataTools.Abstract.LightEmittingObj;
+
+public enum EnvironmentConditions
+{
+    VeryClean,
+    Clean,
+    Normal,
+    Dirty,
+}

@@ -1,0 +1,7 @@
+using UnifiedLuminaireDataTools.Abstract.Common;
+
+namespace UnifiedLuminaireDataTools.Abstract.LightEmittingObj;
+
+public interface ILeoTexts : ITextContainer<ILeoTextContainer>
+{
+}

@@ -1,0 +1,6 @@
+namespace UnifiedLuminaireDataTools.Abstract.LightEmittingObj;
+
+public enum LightEmittingPartShape
+{
+    None,
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace UnifiedLuminaireDataTools.Abstract;
+
+[Flags]
+public enum LuminaireTypes
+{
+    Interior = 1,
+    Exterior = 2,
+}

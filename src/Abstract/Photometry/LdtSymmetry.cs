@@ -1,0 +1,6 @@
+namespace UnifiedLuminaireDataTools.Abstract.Photometry;
+
+public enum LdtSymmetry
+{
+    None,
+}

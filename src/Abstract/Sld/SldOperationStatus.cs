@@ -1,0 +1,6 @@
+namespace UnifiedLuminaireDataTools.Abstract.Sld;
+
+public enum SldOperationStatus
+{
+    Undefined,
+}

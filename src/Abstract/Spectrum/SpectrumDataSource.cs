@@ -1,0 +1,6 @@
+namespace UnifiedLuminaireDataTools.Abstract.Spectrum;
+
+public enum SpectrumDataSource
+{
+    None,
+}

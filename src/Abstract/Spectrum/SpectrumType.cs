@@ -1,0 +1,7 @@
+namespace UnifiedLuminaireDataTools.Abstract.Spectrum;
+
+public enum SpectrumType
+{
+    Undefined,
+    BlackBodySpectrum,
+}

@@ -1,0 +1,11 @@
+namespace UnifiedLuminaireDataTools.Abstract;
+
+public enum UldReferencePlanes
+{
+    None,
+    Ceiling,
+    Pylon,
+    Floor,
+    Wall,
+    WorkingPlane,
+}

@@ -1,0 +1,7 @@
+using UnifiedLuminaireDataTools.Abstract.Common;
+
+namespace UnifiedLuminaireDataTools.Abstract.UserProperty;
+
+public interface IUserProperty : ITextContainer<IUserPropertyContainer>
+{
+}

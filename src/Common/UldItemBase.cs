@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using M3DToolBox.Abstract.CompoundFile;
+using M3DToolBox.Abstract.System;
+using M3DToolBox.Extensions;
+using UnifiedLuminaireDataTools.Abstract.Common;
+using UnifiedLuminaireDataTools.Abstract.Photometry;
+using UnifiedLuminaireDataTools.Abstract.Picture;
+using UnifiedLuminaireDataTools.Impl.Photometry;
+using UnifiedLuminaireDataTools.Impl.Picture;
+
+namespace UnifiedLuminaireDataTools.Impl.Common
+{
+    /// <summary>
+    /// Base of every stored item: a storage with a "VersionInfo" stream, a "CONTENTS" stream and
+    /// the item's own entries. The version is read before the entries, so LoadContents can gate its
+    /// fields on it.
+    /// </summary>
+    public abstract class UldItemBase : ContainerBase
+    {
+        /// <summary>
+        /// The default version is shared by all instances of a class, so the item holds its own
+        /// copy, which loading and UpdateVersionTo change.
+        /// </summary>
+        protected UldItemBase(Guid clsid, IUldVersion defaultVersion)
+        {
+            Clsid = clsid;
+            Version = new UldVersion(new Version(defaultVersion.Major, defaultVersion.Minor));
+        }
+
+        public Guid Clsid { get; }
+
+        public IUldVersion Version { get; }
+
+        public void UpdateVersionTo(IUldVersion version)
+        {
+            Version.Major = version.Major;
+            Version.Minor = version.Minor;
+        }
+
+        protected override void PrepareLoad(ICFStorage storage)
+        {
+            base.PrepareLoad(storage);
+            Version.Load(storage);
+        }
+
+        /// <summary>
+        /// The base stores nothing; every override calls it first.
+        /// </summary>
+        protected override void LoadContents(IBinaryReader reader)
+        {
+        }
+
+        protected virtual void SaveContents(IBinaryWriter writer)
+        {
+        }
+
+        protected void SaveContents(ICFStorage storage)
+        {
+            using (var memoryStream = new MemoryStream())
+            using (IBinaryWriter writer = new M3DToolBox.Impl.System.BinaryWriter(memoryStream))
+            using (var stream = storage.GetOrAddStream("CONTENTS"))
+            {
+                SaveContents(writer);
+                memoryStream.CloneInto(stream);
+            }
+        }
+
+        /// <summary>
+        /// Pictures are stored as "Picture0" to "PictureN-1" in list order.
+        /// </summary>
+        protected static void SavePictureItems(ICFStorage storage, IList<IUldPicture> pictures)
+        {
+            for (var i = 0; i < pictures.Count; i++)
+            {
+                pictures[i].Save(storage.GetOrAddStorage("Picture" + i));
+            }
+        }
+
+        protected static IUldPicture LoadPictureItem(ICFItem item)
+        {
+            var picture = new UldPicture();
+            picture.Load(item.GetAsStorage());
+            return picture;
+        }
+
+        protected static void SavePhotometricObject(ICFStorage storage, IUldPhotometricObject photometricObject)
+        {
+            photometricObject?.Save(storage.GetOrAddStorage("PhotometricObj"));
+        }
+
+        protected static IUldPhotometricObject LoadPhotometricObject(ICFItem item)
+        {
+            var photometricObject = new UldPhotometricObject();
+            photometricObject.Load(item.GetAsStorage());
+            return photometricObject;
+        }
+    }
+}
