@@ -428,13 +428,15 @@ namespace UnifiedLuminaireDataTools.Impl
         private M3DToolBox.Abstract.CompoundFile.ICompoundFile? _compoundFile;
 
         /// <summary>
-        /// The compound file is created only on the first load, in update mode on the buffer, which
-        /// is why commit is allowed afterwards.
+        /// The compound file is created on the first load, in update mode on the buffer, which is
+        /// why commit is allowed afterwards. A file built in memory by an earlier save is not tied to
+        /// the buffer, so it is replaced too.
         /// </summary>
         private void LoadFile()
         {
-            if (_compoundFile == null)
+            if (_compoundFile == null || !_commitAllowed)
             {
+                _compoundFile?.Dispose();
                 _compoundFile = new M3DToolBox.CompoundFile.CompoundFile(_memoryStream,
                     CFSUpdateMode.Update,
                     CFSConfiguration.SectorRecycle | CFSConfiguration.EraseFreeSectors);

@@ -20,8 +20,12 @@ public static class BinaryWriterExtensions
         }
     }
 
+    /// <summary>
+    /// A count, then the values; a missing array is written as an empty one.
+    /// </summary>
     public static void WriteArrayWithCount(this IBinaryWriter writer, double[] values)
     {
+        values ??= System.Array.Empty<double>();
         writer.Write(values.Length);
         writer.WriteArray(values);
     }

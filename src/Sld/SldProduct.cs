@@ -213,13 +213,15 @@ public sealed class SldProduct : ContainerBase, ISldProduct
     }
 
     /// <summary>
-    /// The compound file is opened only on the first load, and later loads reuse it over the
-    /// refilled stream. Commit is allowed only for a file opened this way.
+    /// The compound file is opened on the first load, and later loads reuse it over the refilled
+    /// stream. Commit is allowed only for a file opened this way; a file built by an earlier save is
+    /// replaced.
     /// </summary>
     private void LoadFile()
     {
-        if (_compoundFile == null)
+        if (_compoundFile == null || !_commitAllowed)
         {
+            _compoundFile?.Dispose();
             _compoundFile = new M3DToolBox.CompoundFile.CompoundFile(_memoryStream, CFSUpdateMode.Update, CFSConfiguration.SectorRecycle | CFSConfiguration.EraseFreeSectors);
             _commitAllowed = true;
         }
