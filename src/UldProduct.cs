@@ -127,6 +127,7 @@ namespace UnifiedLuminaireDataTools.Impl
             DataItems.Clear();
             UserProperties.Clear();
             Pictures.Clear();
+            FilterController = null;
         }
 
         protected override void FinishLoad()

@@ -74,6 +74,7 @@ public class UldProductTests
         product.LoadFile(other.SaveToArray());
         Assert.Equal(1, product.ArticleId);
         Assert.Single(product.DataItems);
+        Assert.Null(product.FilterController);
     }
 
     [Fact]
