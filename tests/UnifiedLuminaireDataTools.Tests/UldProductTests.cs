@@ -111,6 +111,31 @@ public class UldProductTests
         Assert.Equal(new[] { 10, 20, 30 }, loaded.DataItems.Select(d => d.ArticleId));
         Assert.Equal("Einbauleuchte", loaded.Texts[1031].ArticleName);
         Assert.Equal(500, loaded.DataItems[0].LightEmittingObjs[0].LampDatas[1].TotalFlux);
+        TestData.Edit(bytes, root =>
+        {
+            Assert.Equal(Guid.Parse("1CB11142-62C6-11D4-A254-0060086E6D73"), root.CLSID);
+            Assert.Equal(Guid.Parse("1CB11144-62C6-11D4-A254-0060086E6D73"), root.OpenStorage("DataItem2").CLSID);
+        });
+    }
+
+    [Fact]
+    public void ContentsOfVersionTenMayEndBeforeTheRotationFlags()
+    {
+        var product = TestData.FullProduct();
+        product.GlobalId = string.Empty;
+        product.RotLdcBy90Degrees = true;
+        var bytes = TestData.Edit(product.SaveToArray(), root =>
+        {
+            TestData.SetVersion(root, 1, 10);
+            using var contents = root.OpenStream("CONTENTS");
+            contents.SetLength(contents.Length - 12);
+        });
+
+        var loaded = new UldProduct();
+        loaded.LoadFile(bytes);
+        Assert.True(loaded.UseAdvancedJointMode);
+        Assert.False(loaded.RotLdcBy90Degrees);
+        Assert.Equal("Tender", loaded.Texts[2057].TenderText);
     }
 
     [Fact]
