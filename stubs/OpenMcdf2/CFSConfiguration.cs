@@ -4,8 +4,8 @@ using System;
 namespace OpenMcdf;
 
 /// <summary>
-/// Options of a compound file. OpenMcdf 3 always reuses free sectors, and ShrinkCompoundFile drops
-/// the free ones, so both flags are accepted as they are.
+/// Options of a compound file. They are accepted as they are: ShrinkCompoundFile writes the file
+/// anew without free sectors.
 /// </summary>
 [Flags]
 public enum CFSConfiguration

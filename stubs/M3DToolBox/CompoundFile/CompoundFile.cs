@@ -16,12 +16,19 @@ public sealed class CompoundFile : ICompoundFile
     private readonly Stream? _stream;
     private RootStorage _root;
 
+    /// <summary>
+    /// Opens the file that the stream holds. Update is the only mode; the configuration is
+    /// accepted as it is.
+    /// </summary>
     public CompoundFile(Stream stream, CFSUpdateMode updateMode, CFSConfiguration configuration)
     {
         _stream = stream;
         _root = Open();
     }
 
+    /// <summary>
+    /// A new, empty file in memory; version 3 is the only one there is.
+    /// </summary>
     public CompoundFile(CFSVersion version, CFSConfiguration configuration)
     {
         _root = OpenMcdf.RootStorage.CreateInMemory(Version.V3);
