@@ -58,7 +58,14 @@ public class SldProductTests
     [Fact]
     public void LoadingAgainReplacesAndAnEditIsSaved()
     {
-        var sld = Load(Collection().SaveToArray());
+        var sld = Collection();
+        sld.SaveToArray();
+        var other = new SldProduct { Attributes = { ["Region"] = "Asia" } };
+        sld.LoadFile(other.SaveToArray());
+        Assert.Empty(sld.Products);
+        Assert.Equal("Asia", sld.Attributes["Region"]);
+
+        sld.LoadFile(Collection().SaveToArray());
         sld.LoadFile(Collection().SaveToArray());
         Assert.Equal(2, sld.Products.Count);
         Assert.Equal(2, sld.Operations.Count);
