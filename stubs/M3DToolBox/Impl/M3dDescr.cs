@@ -29,13 +29,8 @@ public sealed class M3dDescr : IM3dDescr
                 return;
             }
 
-            var copy = new MemoryStream();
-            using (var stream = item.GetAsStreamCopy())
-            {
-                stream.CopyTo(copy);
-            }
-
-            _streams[item.Name] = copy;
+            // The item already hands out a memory copy of its bytes, so it is kept as it is.
+            _streams[item.Name] = (MemoryStream) item.GetAsStreamCopy();
         }, false);
     }
 
