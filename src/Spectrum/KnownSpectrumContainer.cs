@@ -1,5 +1,6 @@
 using System.Linq;
 using UnifiedLuminaireDataTools.Abstract.Spectrum;
+using UnifiedLuminaireDataTools.Extensions;
 
 namespace UnifiedLuminaireDataTools.Impl.Spectrum;
 
@@ -29,5 +30,5 @@ public static class KnownSpectrumContainer
         new SpectrumContainer(SpectrumType.Undefined, 0, Enumerable.Repeat(1.0, 81).ToArray());
 
     public static ISpectrumContainer CreateBlackBody3000K() =>
-        new SpectrumContainer(SpectrumType.BlackBodySpectrum, 3000, (double[]) BlackBody3000K.Clone());
+        new SpectrumContainer(SpectrumType.BlackBodySpectrum, 3000, BlackBody3000K.CreateCopy());
 }
