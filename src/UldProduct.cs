@@ -429,28 +429,25 @@ namespace UnifiedLuminaireDataTools.Impl
         private M3DToolBox.Abstract.CompoundFile.ICompoundFile? _compoundFile;
 
         /// <summary>
-        /// The compound file is created on the first load, in update mode on the buffer, which is
-        /// why commit is allowed afterwards. A file built in memory by an earlier save is not tied to
-        /// the buffer, so it is replaced too.
+        /// Every load opens a new compound file in update mode on the refilled buffer, which is why
+        /// commit is allowed afterwards. The earlier file, opened on the old bytes or built in memory
+        /// by a save, is disposed.
         /// </summary>
         private void LoadFile()
         {
-            if (_compoundFile == null || !_commitAllowed)
-            {
-                _compoundFile?.Dispose();
-                _compoundFile = new M3DToolBox.CompoundFile.CompoundFile(_memoryStream,
-                    CFSUpdateMode.Update,
-                    CFSConfiguration.SectorRecycle | CFSConfiguration.EraseFreeSectors);
-                _commitAllowed = true;
-            }
+            _compoundFile?.Dispose();
+            _compoundFile = new M3DToolBox.CompoundFile.CompoundFile(_memoryStream,
+                CFSUpdateMode.Update,
+                CFSConfiguration.SectorRecycle | CFSConfiguration.EraseFreeSectors);
+            _commitAllowed = true;
 
             Load(_compoundFile.RootStorage);
         }
 
         /// <summary>
         /// A loaded file is committed into its own buffer. A new file has no tie to the buffer, so
-        /// it is written into the emptied buffer instead. Shrinking then drops free sectors before
-        /// the bytes are copied out.
+        /// it is written into the emptied buffer instead. A copy of the buffer is then shrunk to drop
+        /// free sectors, so the open file keeps the layout it commits into.
         /// </summary>
         public byte[] SaveToArray()
         {
@@ -467,9 +464,11 @@ namespace UnifiedLuminaireDataTools.Impl
                 _compoundFile?.Save(_memoryStream);
             }
 
-            OpenMcdf.CompoundFile.ShrinkCompoundFile(_memoryStream);
+            using var shrunk = new MemoryStream();
+            _memoryStream.WriteTo(shrunk);
+            OpenMcdf.CompoundFile.ShrinkCompoundFile(shrunk);
 
-            return _memoryStream.ToArray();
+            return shrunk.ToArray();
         }
 
         public void SaveFile(string fileName)

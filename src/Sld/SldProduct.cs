@@ -213,25 +213,22 @@ public sealed class SldProduct : ContainerBase, ISldProduct
     }
 
     /// <summary>
-    /// The compound file is opened on the first load, and later loads reuse it over the refilled
-    /// stream. Commit is allowed only for a file opened this way; a file built by an earlier save is
-    /// replaced.
+    /// Every load opens a new compound file on the refilled stream and disposes the earlier one.
+    /// Commit is allowed only for a file opened this way.
     /// </summary>
     private void LoadFile()
     {
-        if (_compoundFile == null || !_commitAllowed)
-        {
-            _compoundFile?.Dispose();
-            _compoundFile = new M3DToolBox.CompoundFile.CompoundFile(_memoryStream, CFSUpdateMode.Update, CFSConfiguration.SectorRecycle | CFSConfiguration.EraseFreeSectors);
-            _commitAllowed = true;
-        }
+        _compoundFile?.Dispose();
+        _compoundFile = new M3DToolBox.CompoundFile.CompoundFile(_memoryStream, CFSUpdateMode.Update, CFSConfiguration.SectorRecycle | CFSConfiguration.EraseFreeSectors);
+        _commitAllowed = true;
 
         Load(_compoundFile.RootStorage);
     }
 
     /// <summary>
     /// A loaded file is committed in place. A file created by Save is written into the cleared
-    /// memory stream instead. Either way the stream is shrunk before its bytes are returned.
+    /// memory stream instead. Either way a copy of the stream is shrunk and returned, so the open
+    /// file keeps the layout it commits into.
     /// </summary>
     public byte[] SaveToArray()
     {
@@ -249,9 +246,11 @@ public sealed class SldProduct : ContainerBase, ISldProduct
             _compoundFile?.Save(_memoryStream);
         }
 
-        CompoundFile.ShrinkCompoundFile(_memoryStream);
+        using var shrunk = new MemoryStream();
+        _memoryStream.WriteTo(shrunk);
+        CompoundFile.ShrinkCompoundFile(shrunk);
 
-        return _memoryStream.ToArray();
+        return shrunk.ToArray();
     }
 
     public void SaveFile(string fileName)

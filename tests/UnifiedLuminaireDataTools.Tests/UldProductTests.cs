@@ -63,15 +63,17 @@ public class UldProductTests
     public void LoadingAgainReplacesTheContents()
     {
         var bytes = TestData.FullProduct().SaveToArray();
+        var other = new UldProduct { ArticleId = 1 };
+        other.DataItems.Add(new UldDataItem());
+        var otherBytes = other.SaveToArray();
         var product = new UldProduct();
+        product.LoadFile(otherBytes);
         product.LoadFile(bytes);
         product.LoadFile(bytes);
         Assert.Equal(2, product.DataItems.Count);
         Assert.Single(product.Pictures);
 
-        var other = new UldProduct { ArticleId = 1 };
-        other.DataItems.Add(new UldDataItem());
-        product.LoadFile(other.SaveToArray());
+        product.LoadFile(otherBytes);
         Assert.Equal(1, product.ArticleId);
         Assert.Single(product.DataItems);
         Assert.Null(product.FilterController);

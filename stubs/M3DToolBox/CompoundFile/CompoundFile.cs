@@ -6,15 +6,13 @@ using OpenMcdf;
 namespace M3DToolBox.CompoundFile;
 
 /// <summary>
-/// A compound file kept in memory by OpenMcdf 3. One opened on a stream works on a copy of the
-/// stream's bytes: each read of RootStorage opens the bytes the stream holds at that moment (its
-/// owner may refill or shrink it between calls), and Commit writes the storage last handed out
-/// back into the stream.
+/// A compound file kept by OpenMcdf 3. One opened on a stream reads its header and directory at
+/// opening and works on the stream in place: changes stay in memory until Commit writes them into
+/// the stream, and Dispose drops what is not committed.
 /// </summary>
 public sealed class CompoundFile : ICompoundFile
 {
-    private readonly Stream? _stream;
-    private RootStorage _root;
+    private readonly RootStorage _root;
 
     /// <summary>
     /// Opens the file that the stream holds. Update is the only mode; the configuration is
@@ -22,8 +20,7 @@ public sealed class CompoundFile : ICompoundFile
     /// </summary>
     public CompoundFile(Stream stream, CFSUpdateMode updateMode, CFSConfiguration configuration)
     {
-        _stream = stream;
-        _root = Open();
+        _root = OpenMcdf.RootStorage.Open(stream, StorageModeFlags.Transacted | StorageModeFlags.LeaveOpen);
     }
 
     /// <summary>
@@ -34,29 +31,14 @@ public sealed class CompoundFile : ICompoundFile
         _root = OpenMcdf.RootStorage.CreateInMemory(Version.V3);
     }
 
-    public ICFStorage RootStorage
-    {
-        get
-        {
-            if (_stream != null)
-            {
-                _root.Dispose();
-                _root = Open();
-            }
-
-            return new CFStorage(_root);
-        }
-    }
+    public ICFStorage RootStorage => new CFStorage(_root);
 
     public void Commit()
     {
-        if (_stream == null)
+        if (_root.CanCommit)
         {
-            return;
+            _root.Commit();
         }
-
-        _stream.SetLength(0);
-        Save(_stream);
     }
 
     public void Save(Stream stream)
@@ -67,12 +49,4 @@ public sealed class CompoundFile : ICompoundFile
     }
 
     public void Dispose() => _root.Dispose();
-
-    private RootStorage Open()
-    {
-        var copy = new MemoryStream();
-        _stream!.Position = 0;
-        _stream.CopyTo(copy);
-        return OpenMcdf.RootStorage.Open(copy);
-    }
 }
