@@ -40,8 +40,8 @@ namespace UnifiedLuminaireDataTools.Impl.LightEmittingObj
         private double[][] _allFactors;
 
         /// <summary>
-        /// These accessors use fixed indices and rely on at least four entries. Load keeps whatever
-        /// number of arrays the stream gives.
+        /// These accessors use fixed indices and rely on at least four entries. Load keeps every
+        /// array the stream gives and fills the missing conditions with empty arrays.
         /// </summary>
         public double[] VeryCleanFactors { get => _allFactors[0]; set => _allFactors[0] = value; }
         public double[] CleanFactors { get => _allFactors[1]; set => _allFactors[1] = value; }
@@ -90,19 +90,19 @@ namespace UnifiedLuminaireDataTools.Impl.LightEmittingObj
 
             var factors = new List<double[]>();
 
-            for (var i = 0; i < envConditionsCount; ++i)
-                factors.Add(reader.ReadDoubleArrayWithCount());
+            for (var i = 0; i < Math.Max(envConditionsCount, DefaultEnvironmentConditionsCount); ++i)
+                factors.Add(i < envConditionsCount ? reader.ReadDoubleArrayWithCount() : Array.Empty<double>());
 
-            // The array length follows the count in the stream and can differ from the number of
-            // enum names.
+            // The array length follows the count in the stream where it exceeds the number of enum
+            // names.
             _allFactors = factors.ToArray();
         }
 
         public override void Save(IBinaryWriter writer)
         {
             writer.WriteArrayWithCount(Intervals);
-            // Writes the current number of arrays, so a loaded file keeps its condition count on
-            // saving.
+            // Writes the current number of arrays, so a loaded file keeps a larger condition count
+            // on saving.
             writer.Write(_allFactors.Length);
 
             foreach (var d in _allFactors)

@@ -86,17 +86,17 @@ public class LightEmittingObjectTests
     }
 
     [Fact]
-    public void SavedFactorsKeepTheStreamsConditionCount()
+    public void SavedFactorsHoldEveryCondition()
     {
-        var input = Stream(new[] { 0.9 }, new[] { 0.8, 0.7 });
         var factors = new LeoMaintenanceFactors();
-        factors.Load(new MemoryStream(input));
+        factors.Load(new MemoryStream(Stream(new[] { 0.9 }, new[] { 0.8, 0.7 })));
         Assert.True(factors.IsFactoryValid(EnvironmentConditions.Clean));
         Assert.False(factors.IsFactoryValid(EnvironmentConditions.Normal));
+        Assert.Empty(factors.DirtyFactors);
 
         var output = new MemoryStream();
         factors.Save(output);
-        Assert.Equal(input, output.ToArray());
+        Assert.Equal(Stream(new[] { 0.9 }, new[] { 0.8, 0.7 }, [], []), output.ToArray());
 
         factors.Load(new MemoryStream(Stream()));
         Assert.DoesNotContain(Enum.GetValues<EnvironmentConditions>(), c => factors.IsFactoryValid(c));
