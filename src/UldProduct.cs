@@ -212,7 +212,12 @@ namespace UnifiedLuminaireDataTools.Impl
 
         private void SaveFilterController(ICFStorage rootStorage)
         {
-            if (FilterController == null) return;
+            if (FilterController == null)
+            {
+                rootStorage.DeleteSafely("FilterController");
+                return;
+            }
+
             var storage = rootStorage.GetOrAddStorage("FilterController");
             FilterController.Save(storage);
         }
@@ -220,12 +225,14 @@ namespace UnifiedLuminaireDataTools.Impl
         private void SaveDataItems(ICFStorage rootStorage)
         {
             // Items are named DataItem0 to DataItemN-1 by list position, and the loader finds them
-            // again by that prefix.
+            // again by that prefix, so the entries of removed items are deleted.
             for (var i = 0; i < DataItems.Count; i++)
             {
                 var storage = rootStorage.GetOrAddStorage("DataItem" + i);
                 DataItems[i].Save(storage);
             }
+
+            DeleteRemovedItems(rootStorage, "DataItem", DataItems.Count);
         }
 
         /// <summary>

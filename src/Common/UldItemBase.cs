@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using M3DToolBox.Abstract.CompoundFile;
 using M3DToolBox.Abstract.System;
 using M3DToolBox.Extensions;
@@ -76,6 +77,24 @@ namespace UnifiedLuminaireDataTools.Impl.Common
             {
                 pictures[i].Save(storage.GetOrAddStorage("Picture" + i));
             }
+
+            DeleteRemovedItems(storage, "Picture", pictures.Count);
+        }
+
+        /// <summary>
+        /// Deletes the entries with the prefix other than prefix0 to prefixN-1, which a loaded file
+        /// still holds for items that were removed since.
+        /// </summary>
+        protected static void DeleteRemovedItems(ICFStorage storage, string prefix, int count)
+        {
+            storage.VisitEntriesSafe(item =>
+            {
+                if (item.Name.StartsWith(prefix, StringComparison.Ordinal) &&
+                    !Enumerable.Range(0, count).Any(i => item.Name == prefix + i))
+                {
+                    storage.DeleteSafely(item.Name);
+                }
+            }, false);
         }
 
         protected static IUldPicture LoadPictureItem(ICFItem item)
@@ -87,6 +106,7 @@ namespace UnifiedLuminaireDataTools.Impl.Common
 
         protected static void SavePhotometricObject(ICFStorage storage, IUldPhotometricObject photometricObject)
         {
+            if (photometricObject == null) storage.DeleteSafely("PhotometricObj");
             photometricObject?.Save(storage.GetOrAddStorage("PhotometricObj"));
         }
 

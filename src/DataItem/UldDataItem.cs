@@ -320,6 +320,8 @@ namespace UnifiedLuminaireDataTools.Impl.DataItem
                 var storage = rootStorage.GetOrAddStorage($"{nameof(LightEmittingObj)}{i}");
                 LightEmittingObjs[i].Save(storage);
             }
+
+            DeleteRemovedItems(rootStorage, nameof(LightEmittingObj), LightEmittingObjs.Count);
         }
 
         private void SaveEmergencyLightEmittingObjs(ICFStorage rootStorage)
@@ -329,6 +331,8 @@ namespace UnifiedLuminaireDataTools.Impl.DataItem
                 var storage = rootStorage.GetOrAddStorage($"EmergencyLightEmittingObj{i}");
                 EmergencyLightEmittingObjs[i].Save(storage);
             }
+
+            DeleteRemovedItems(rootStorage, "EmergencyLightEmittingObj", EmergencyLightEmittingObjs.Count);
         }
 
         private void SaveDataItems(ICFStorage rootStorage)
@@ -338,11 +342,18 @@ namespace UnifiedLuminaireDataTools.Impl.DataItem
                 var storage = rootStorage.GetOrAddStorage($"{nameof(DataItem)}{i}");
                 DataItems[i].Save(storage);
             }
+
+            DeleteRemovedItems(rootStorage, nameof(DataItem), DataItems.Count);
         }
 
         private void SaveModel3D(ICFStorage rootStorage)
         {
-            if (Model3D == null) return;
+            if (Model3D == null)
+            {
+                rootStorage.DeleteSafely(nameof(Model3D));
+                return;
+            }
+
             var storage = rootStorage.GetOrAddStorage(nameof(Model3D));
             Model3D.SerializeData(storage);
         }

@@ -82,7 +82,8 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
 
         /// <summary>
         /// Child storages are named by list position, from FilterObj0 to FilterObjN-1.
-        /// GetOrAddStorage reuses a storage that already has that name.
+        /// GetOrAddStorage reuses a storage that already has that name, and the entries of removed
+        /// filters are deleted.
         /// </summary>
         private void SaveFilters(ICFStorage rootStorage)
         {
@@ -92,6 +93,8 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
                     $"FilterObj{i}");
                 Filters[i].Save(storage);
             }
+
+            DeleteRemovedItems(rootStorage, "FilterObj", Filters.Count);
         }
 
         /// <summary>
@@ -105,6 +108,8 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
                     $"FilterRelationObj{i}");
                 FilterRelations[i].Save(storage);
             }
+
+            DeleteRemovedItems(rootStorage, "FilterRelationObj", FilterRelations.Count);
         }
 
         /// <summary>

@@ -207,12 +207,15 @@ namespace UnifiedLuminaireDataTools.Impl.LightEmittingObj
         private void SaveLampDatas(ICFStorage rootStorage)
         {
             // Storages are named LampData0 to LampDataN-1 in list order. Loading accepts any name
-            // with the LampData prefix and appends lamps in the order the items arrive.
+            // with the LampData prefix and appends lamps in the order the items arrive, so the
+            // entries of removed lamps are deleted.
             for (var i = 0; i < LampDatas.Count; ++i)
             {
                 var lampStorage = rootStorage.GetOrAddStorage($"LampData{i}");
                 LampDatas[i].Save(lampStorage);
             }
+
+            DeleteRemovedItems(rootStorage, "LampData", LampDatas.Count);
         }
 
         protected override void SaveContents(IBinaryWriter writer)

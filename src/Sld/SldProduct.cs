@@ -98,6 +98,13 @@ public sealed class SldProduct : ContainerBase, ISldProduct
 
     private void SaveProducts(ICFStorage storage)
     {
+        // The storages of products that were removed since the load are deleted.
+        var names = Products.Select(p => p.ArticleId.ToString("x8", CultureInfo.InvariantCulture)).ToList();
+        storage.VisitEntriesSafe(item =>
+        {
+            if (IsItemArticleNumber(item.Name) && !names.Contains(item.Name)) storage.DeleteSafely(item.Name);
+        }, false);
+
         foreach (var product in Products)
         {
             // Each product gets a sub-storage named by its article id as eight lowercase hex

@@ -76,6 +76,11 @@ public class DataItemTests
             using var stream = TestData.Path(root, "DataItem1", "Model3D", "Mesh").OpenStream("Vertices");
             Assert.Equal(3, stream.Length);
         });
+
+        loaded.DataItems[1].Model3D = null;
+        var withoutModel = new UldProduct();
+        withoutModel.LoadFile(loaded.SaveToArray());
+        Assert.Null(withoutModel.DataItems[1].Model3D);
     }
 
     private sealed class ToolBoxRotateParams : IUldDataItemRotateParams

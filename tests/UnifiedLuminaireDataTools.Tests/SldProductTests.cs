@@ -74,6 +74,9 @@ public class SldProductTests
         var loaded = Load(sld.SaveToArray());
         Assert.Equal("World", loaded.Attributes["Region"]);
         Assert.Equal(2, loaded.Products.Count);
+
+        loaded.Products.RemoveAll(p => p.ArticleId == 255);
+        Assert.Equal(4711, Load(loaded.SaveToArray()).Products.Single().ArticleId);
     }
 
     [Fact]

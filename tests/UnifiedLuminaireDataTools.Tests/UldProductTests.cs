@@ -121,6 +121,39 @@ public class UldProductTests
     }
 
     [Fact]
+    public void ItemsRemovedFromALoadedProductAreNotSavedAgain()
+    {
+        var product = new UldProduct();
+        product.LoadFile(TestData.FullProduct().SaveToArray());
+        product.Pictures.Clear();
+        product.DataItems[1].DataItems.Clear();
+        var housing = product.DataItems[0];
+        housing.LightEmittingObjs.RemoveAt(1);
+        housing.EmergencyLightEmittingObjs.Clear();
+        housing.LightEmittingObjs[0].LampDatas.RemoveAt(0);
+        housing.LightEmittingObjs[0].PhotometricObject = null;
+        product.FilterController.Filters.RemoveAt(0);
+        product.FilterController.FilterRelations.Clear();
+
+        var loaded = Load(p => p.LoadFile(product.SaveToArray()));
+        Assert.Empty(loaded.Pictures);
+        Assert.Empty(loaded.DataItems[1].DataItems);
+        housing = loaded.DataItems[0];
+        Assert.Equal("LEO A", housing.LightEmittingObjs.Single().Name);
+        Assert.Empty(housing.EmergencyLightEmittingObjs);
+        Assert.Equal(500, housing.LightEmittingObjs[0].LampDatas.Single().TotalFlux);
+        Assert.Null(housing.LightEmittingObjs[0].PhotometricObject);
+        Assert.Equal("Blue", loaded.FilterController.Filters.Single().SpectrumName);
+        Assert.Empty(loaded.FilterController.FilterRelations);
+
+        loaded.DataItems.RemoveAt(0);
+        loaded.FilterController = null;
+        var again = Load(p => p.LoadFile(loaded.SaveToArray()));
+        Assert.Equal(20, again.DataItems.Single().ArticleId);
+        Assert.Null(again.FilterController);
+    }
+
+    [Fact]
     public void ContentsOfVersionTenMayEndBeforeTheRotationFlags()
     {
         var product = TestData.FullProduct();
