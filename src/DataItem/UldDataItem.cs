@@ -375,6 +375,8 @@ namespace UnifiedLuminaireDataTools.Impl.DataItem
             DataItems.Clear();
 
             UserProperties.Clear();
+            Model3D?.Dispose();
+            Model3D = null;
         }
 
         protected override void LoadItem(ICFStorage baseStorage, ICFItem item)
