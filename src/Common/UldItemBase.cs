@@ -106,8 +106,13 @@ namespace UnifiedLuminaireDataTools.Impl.Common
 
         protected static void SavePhotometricObject(ICFStorage storage, IUldPhotometricObject photometricObject)
         {
-            if (photometricObject == null) storage.DeleteSafely("PhotometricObj");
-            photometricObject?.Save(storage.GetOrAddStorage("PhotometricObj"));
+            if (photometricObject == null)
+            {
+                storage.DeleteSafely("PhotometricObj");
+                return;
+            }
+
+            photometricObject.Save(storage.GetOrAddStorage("PhotometricObj"));
         }
 
         protected static IUldPhotometricObject LoadPhotometricObject(ICFItem item)
