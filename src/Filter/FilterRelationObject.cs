@@ -19,7 +19,7 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
         /// <summary>
         /// Class id written with each relation storage.
         /// </summary>
-        private static readonly Guid DefaultCslid
+        private static readonly Guid DefaultClsid
             = Guid.Parse("2BDD7C17-AD1B-4cdf-9284-7F81830EB736");
 
         private static readonly IUldVersion DefaultVersion
@@ -49,7 +49,7 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
         /// Constructor.
         /// </summary>
         public FilterRelationObject()
-            : base(DefaultCslid, DefaultVersion)
+            : base(DefaultClsid, DefaultVersion)
         {
         }
 
