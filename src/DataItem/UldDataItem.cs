@@ -222,22 +222,22 @@ namespace UnifiedLuminaireDataTools.Impl.DataItem
             RotationOrder = JointRotationOrder.ZXY;
             Manufacturer = reader.ReadUldString() ?? string.Empty;
             ArticleId = reader.ReadInt32();
-            ((IItem) Color).Load(reader);
+            Color.Load(reader);
             Size = reader.ReadVector3D();
             Rotation = reader.ReadVector3D();
             Position = reader.ReadVector3D();
             Type = reader.ReadEnum<DataItemType>();
             Shape = reader.ReadEnum<Shape3dCodes>();
-            ((IItem) Texts).Load(reader);
+            Texts.Load(reader);
 
             if (Version.IsLower(ConstantValues.UldVersion_1_5)) return;
             // Stored as Int32, and any non-zero value reads as true.
             IsRotatable = reader.ReadInt32() != 0;
             IsIncludedInMeasurement = reader.ReadInt32() != 0;
-            ((IItemExtended) Texts).LoadExtended(reader);
+            Texts.LoadExtended(reader);
 
             if (Version.IsLower(ConstantValues.UldVersion_1_6)) return;
-            ((IItem) UserProperties).Load(reader);
+            UserProperties.Load(reader);
 
             if (Version.IsLower(ConstantValues.UldVersion_1_7)) return;
             SizeM3D = reader.ReadVector3D();
@@ -245,7 +245,7 @@ namespace UnifiedLuminaireDataTools.Impl.DataItem
             PositionM3D = reader.ReadVector3D();
 
             if (Version.IsLower(ConstantValues.UldVersion_1_8)) return;
-            ((IItem) RotateParams).Load(reader);
+            RotateParams.Load(reader);
             // A 1.8 or later stream may still end after the rotate parameters. In that case
             // M3DName and RotationOrder are left as they are.
             if (!reader.DoesStreamHaveMoreBytesToRead()) return;
@@ -277,22 +277,22 @@ namespace UnifiedLuminaireDataTools.Impl.DataItem
             base.SaveContents(writer);
             writer.WriteUldString(Manufacturer);
             writer.Write(ArticleId);
-            ((IItem) Color).Save(writer);
+            Color.Save(writer);
             writer.Write(Size);
             writer.Write(Rotation);
             writer.Write(Position);
             writer.WriteEnum(Type);
             writer.WriteEnum(Shape);
-            ((IItem) Texts).Save(writer);
+            Texts.Save(writer);
             // Booleans are written as Int32 values of 1 or 0.
             writer.Write(IsRotatable ? 0x1 : 0x0);
             writer.Write(IsIncludedInMeasurement ? 0x1 : 0x0);
-            ((IItemExtended) Texts).SaveExtended(writer);
-            ((IItem) UserProperties).Save(writer);
+            Texts.SaveExtended(writer);
+            UserProperties.Save(writer);
             writer.Write(SizeM3D);
             writer.Write(RotationM3D);
             writer.Write(PositionM3D);
-            ((IItem) RotateParams).Save(writer);
+            RotateParams.Save(writer);
             writer.WriteUldString(M3DName);
             writer.WriteEnum(RotationOrder);
         }
@@ -305,7 +305,7 @@ namespace UnifiedLuminaireDataTools.Impl.DataItem
             // This must come before the version is saved, or an older version would be stored next
             // to the current content layout.
             UpdateVersionTo(DefaultVersion);
-            ((IContainer) Version).Save(storage);
+            Version.Save(storage);
             SaveContents(storage);
             SaveLightEmittingObjs(storage);
             SaveEmergencyLightEmittingObjs(storage);
