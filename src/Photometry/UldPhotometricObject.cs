@@ -110,7 +110,7 @@ public class UldPhotometricObject : UldItemBase, IUldPhotometricObject
         {
             // Exactly MaxDirectRatios entries are required, matching the fixed-size read in
             // LoadPhotometry.
-            if (value.Length != 10)
+            if (value.Length != MaxDirectRatios)
             {
                 throw new ArgumentException($"Drr must have a size of {MaxDirectRatios}");
             }
@@ -233,7 +233,7 @@ public class UldPhotometricObject : UldItemBase, IUldPhotometricObject
     /// <summary>
     /// Starts with ten zeros, so the length check holds without any assignment.
     /// </summary>
-    private double[] _directRatios = new double[10];
+    private double[] _directRatios = new double[MaxDirectRatios];
     private readonly ILightDistribution _lightDistribution = new LightDistribution();
 
     public UldPhotometricObject()
@@ -362,11 +362,10 @@ public class UldPhotometricObject : UldItemBase, IUldPhotometricObject
         DirectRatios = reader.ReadDoubleArray(MaxDirectRatios);
         CAngles = reader.ReadDoubleArray(nc);
         GAngles = reader.ReadDoubleArray(ng);
-        int iSize = nc * ng;
         // This recalculation runs after the stored header fields were applied. The C indices are
         // replaced, IMax and the cutoffs combine with the stored values, and increments are zeroed
         // for uneven spacing.
-        IntensityValues = reader.ReadDoubleArray(iSize);
+        IntensityValues = reader.ReadDoubleArray(nc * ng);
         HalfValueAngles = reader.ReadDoubleArray(drr);
     }
 
