@@ -381,8 +381,7 @@ namespace UnifiedLuminaireDataTools.Impl.LampData
             SpectrumData = SpectrumGenerator.CreateBlackBodySpectrum(ColorTemperature).Data;
             // The value is within 1000–30000 here, so the name is digits plus "K", for example
             // 4000 gives "4000K".
-            int ct = ColorTemperature;
-            string newSpectrumName = ct + "K";
+            string newSpectrumName = ColorTemperature + "K";
             SpectrumName = newSpectrumName;
             foreach (var text in Texts)
             {
