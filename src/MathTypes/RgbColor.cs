@@ -69,7 +69,7 @@ namespace UnifiedLuminaireDataTools.Impl.MathTypes
         public int ToInt32()
         {
             // Alpha is not packed, so a round trip through this int drops it.
-            return 0 | RedInt | (GreenInt << 0x08) | (BlueInt << 0x10);
+            return RedInt | (GreenInt << 0x08) | (BlueInt << 0x10);
         }
 
         private static int ToInt(double v)
