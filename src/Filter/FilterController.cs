@@ -122,7 +122,7 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
         /// </exception>
         protected override void LoadItem(ICFStorage baseStorage, ICFItem item)
         {
-            Stream s = null;
+            Stream stream = null;
 
             switch (item.Name)
             {
@@ -133,8 +133,8 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
                 case "CONTENTS":
                     // The stream copy is released after the switch, once the contents have been
                     // read.
-                    s = item.GetAsStreamCopy();
-                    LoadContents(s);
+                    stream = item.GetAsStreamCopy();
+                    LoadContents(stream);
                     break;
 
                 default:
@@ -169,7 +169,7 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
                 }
             }
 
-            s?.Dispose();
+            stream?.Dispose();
         }
 
         /// <summary>

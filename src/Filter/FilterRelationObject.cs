@@ -124,7 +124,7 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
         /// <param name="item">Container item.</param>
         protected override void LoadItem(ICFStorage baseStorage, ICFItem item)
         {
-            Stream s = null;
+            Stream stream = null;
 
             switch (item.Name)
             {
@@ -133,8 +133,8 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
                     break;
 
                 case "CONTENTS":
-                    s = item.GetAsStreamCopy();
-                    LoadContents(s);
+                    stream = item.GetAsStreamCopy();
+                    LoadContents(stream);
                     break;
 
                 // A relation storage holds no child storages, so any other item stops the load.
@@ -143,7 +143,7 @@ namespace UnifiedLuminaireDataTools.Impl.Filter
                         $"'{item.Name}' is an unknown item for FilterRelationObject.");
             }
 
-            s?.Dispose();
+            stream?.Dispose();
         }
 
         protected override void PrepareLoad(ICFStorage storage)

@@ -273,7 +273,7 @@ namespace UnifiedLuminaireDataTools.Impl.LightEmittingObj
         protected override void LoadItem(ICFStorage baseStorage, ICFItem item)
         {
             // Only the CONTENTS case opens a stream; it is disposed after the switch.
-            Stream s = null;
+            Stream stream = null;
 
             switch (item.Name)
             {
@@ -281,8 +281,8 @@ namespace UnifiedLuminaireDataTools.Impl.LightEmittingObj
                     break;
 
                 case "CONTENTS":
-                    s = item.GetAsStreamCopy();
-                    LoadContents(s);
+                    stream = item.GetAsStreamCopy();
+                    LoadContents(stream);
                     break;
 
                 case "PhotometricObj":
@@ -309,7 +309,7 @@ namespace UnifiedLuminaireDataTools.Impl.LightEmittingObj
                 }
             }
 
-            s?.Dispose();
+            stream?.Dispose();
         }
 
         protected override void PrepareLoad(ICFStorage storage)
