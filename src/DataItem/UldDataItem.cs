@@ -184,7 +184,7 @@ namespace UnifiedLuminaireDataTools.Impl.DataItem
         /// <summary>
         /// This overload serves the remove-by-index callback.
         /// </summary>
-        private void LeoRemoved(int obj)
+        private void LeoRemoved(int index)
         {
             LeoRemoved();
         }
