@@ -210,16 +210,16 @@ public class LightDistribution : ILightDistribution
                 // last index wraps to GAngles[0].
                 if (gAngle < 90.05D && intensity > 0.001D)
                 {
-                    double tangle = GAngles[(gIdx + 1) % gSize];
-                    CutoffBelow = Math.Max(CutoffBelow, tangle);
+                    double nextGAngle = GAngles[(gIdx + 1) % gSize];
+                    CutoffBelow = Math.Max(CutoffBelow, nextGAngle);
                 }
 
                 // Gamma 90 satisfies both tolerances. A lit gamma above 90 pulls CutoffAbove to
                 // the previous angle, and index 0 wraps to the last one.
                 if (gAngle > 89.95D && intensity > 0.001D)
                 {
-                    double tangle = GAngles[(gIdx - 1 + gSize) % gSize];
-                    CutoffAbove = Math.Min(CutoffAbove, tangle);
+                    double previousGAngle = GAngles[(gIdx - 1 + gSize) % gSize];
+                    CutoffAbove = Math.Min(CutoffAbove, previousGAngle);
                 }
             }
         }
